@@ -172,9 +172,8 @@ namespace Silence
                 else
                 {
                     tmLeft = startDate - DateTime.Now;
-                    // The "hh" part holds hours within a day, so with 1 day 2 h left it shows
-                    // 02:00:00.
-                    Label2.Text = tmLeft.ToString(@"hh\:mm\:ss");
+                    // Whole hours, so with 1 day 2 h left it shows 26:00:00.
+                    Label2.Text = ((int)tmLeft.TotalHours).ToString("00") + tmLeft.ToString(@"\:mm\:ss");
                 }
             }
             else
@@ -199,7 +198,7 @@ namespace Silence
                 else
                 {
                     tmLeft2 = startDate2 - DateTime.Now;
-                    Label4.Text = tmLeft2.ToString(@"hh\:mm\:ss");
+                    Label4.Text = ((int)tmLeft2.TotalHours).ToString("00") + tmLeft2.ToString(@"\:mm\:ss");
                 }
             }
             else
