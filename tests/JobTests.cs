@@ -187,7 +187,11 @@ public class JobTests : IDisposable
         closer.Tick += (sender, e) =>
         {
             shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is FormMain || f is Scheduler));
-            shown?.Close();
+            if (shown != null)
+            {
+                closer.Stop();
+                shown.Close();
+            }
         };
         closer.Start();
         Click(scheduler, "Button1");
