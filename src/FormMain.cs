@@ -11,7 +11,7 @@ namespace Silence
         internal Button recordControlButton;
         internal Button playControlButton;
         internal Button schedulerButton;
-        private readonly MacroPlayer _player = new MacroPlayer();
+        internal readonly MacroPlayer _player = new MacroPlayer();
 
         public FormMain()
         {

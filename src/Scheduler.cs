@@ -46,7 +46,8 @@ namespace Silence
             }
             else
             {
-                Button1.Enabled = false;
+                // A scheduled start stays cancellable.
+                Button1.Enabled = Button1.Text == "Scheduled";
             }
         }
         private void DateTimePicker3_ValueChanged(object sender, EventArgs e)
@@ -57,7 +58,7 @@ namespace Silence
             }
             else
             {
-                Button2.Enabled = false;
+                Button2.Enabled = Button2.Text == "Scheduled";
             }
         }
         private void DateTimePicker4_ValueChanged(object sender, EventArgs e)
@@ -68,7 +69,7 @@ namespace Silence
             }
             else
             {
-                Button2.Enabled = false;
+                Button2.Enabled = Button2.Text == "Scheduled";
             }
         }
         private void DateTimePicker1_ValueChanged(object sender, EventArgs e)
@@ -79,7 +80,7 @@ namespace Silence
             }
             else
             {
-                Button1.Enabled = false;
+                Button1.Enabled = Button1.Text == "Scheduled";
             }
         }
         public void Button1_Click(object sender, EventArgs e)
@@ -192,7 +193,7 @@ namespace Silence
                     countDown2.Stop();
                     Timer2.Enabled = false;
                     //macro cancel
-                    _player.CancelPlayback();
+                    ((FormMain)Owner)._player.CancelPlayback();
                     ((FormMain)Owner).Text = "MouseKey Recorder - Stopped";
                 }
                 else
