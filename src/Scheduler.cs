@@ -125,11 +125,11 @@ namespace Silence
             if (Button2.Text == "OK")
             {
                 Button2.Text = "Scheduled";
-                startDate2 = dateTimePicker4.Value.Date + dateTimePicker3.Value.TimeOfDay;
-                startDate2 = startDate2.AddSeconds(-startDate2.Second);
-                if (startDate2 > DateTime.Now)
+                endDate = dateTimePicker4.Value.Date + dateTimePicker3.Value.TimeOfDay;
+                endDate = endDate.AddSeconds(-endDate.Second);
+                if (endDate > DateTime.Now)
                 {
-                    runTime2 = startDate2 - DateTime.Now;
+                    runTime2 = endDate - DateTime.Now;
                     countDown2.Reset();
                     countDown2.Start();
                     Timer2.Enabled = true;
@@ -150,7 +150,7 @@ namespace Silence
         DateTime startDate;
         TimeSpan runTime = new TimeSpan();
         TimeSpan tmLeft;
-        DateTime startDate2;
+        DateTime endDate;
         TimeSpan runTime2 = new TimeSpan();
         TimeSpan tmLeft2;
         public void Timer1_Tick(object sender, EventArgs e)
@@ -198,7 +198,7 @@ namespace Silence
                 }
                 else
                 {
-                    tmLeft2 = startDate2 - DateTime.Now;
+                    tmLeft2 = endDate - DateTime.Now;
                     Label4.Text = ((int)tmLeft2.TotalHours).ToString("00") + tmLeft2.ToString(@"\:mm\:ss");
                 }
             }
